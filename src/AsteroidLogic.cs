@@ -67,6 +67,7 @@ public class AsteroidLogic : MonoBehaviour {
 
 			position.x = position.x - 2.0f * delX;
 			position.y = position.y - 2.0f * delY;
+			transform.position = position;
 			rigidbody.velocity = velocity;
 		}
     }
