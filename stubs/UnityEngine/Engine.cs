@@ -57,7 +57,7 @@ namespace UnityEngine {
 		public static void Load(string name) {
 			levelToLoad = null;
 			foreach (GameObject go in scene.ToArray()) {
-				if (!go.kept && go.transform.parent == null) {
+				if (go != null && !go.kept && go.transform.parent == null) {
 					Object.Destroy(go);
 				}
 			}

@@ -36,8 +36,7 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) {
-			GameObject go = obj as GameObject;
-			if (go != null) {
+			if (obj is GameObject go) {
 				go.transform.parent = null;
 				Engine.Remove(go);
 			} else {
