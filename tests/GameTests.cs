@@ -30,8 +30,8 @@ public class GameTests {
 		return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 	}
 
-	static object Field(object target, string name) {
-		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	static FieldInfo Field(object target, string name) {
+		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
 	}
 
 	// A finger at the screen pixel over a point of the playing field.
@@ -87,8 +87,8 @@ public class GameTests {
 	public void GameSceneMixesKeyboardIntoThePlatformsGamepadMapping() {
 		StartGame();
 		GamepadInputMixer mixer = Assert.IsType<GamepadInputMixer>(Manager.GamepadInput);
-		Assert.IsType<GamepadInputUnityDefault>(Field(mixer, "gamepadInputA"));
-		Assert.IsType<GamepadInputKeyboard>(Field(mixer, "gamepadInputB"));
+		Assert.IsType<GamepadInputUnityDefault>(Field(mixer, "gamepadInputA").GetValue(mixer));
+		Assert.IsType<GamepadInputKeyboard>(Field(mixer, "gamepadInputB").GetValue(mixer));
 		Assert.Contains("level Title", Run("key Backspace", "frames 1", "show"));
 	}
 
@@ -410,7 +410,7 @@ public class GameTests {
 	public void WithoutAKeyboardPrefabTheGamepadMappingIsHandedOnAlone() {
 		StartGame();
 		ChooseGamepadInput choose = All<ChooseGamepadInput>().Single();
-		choose.GetType().GetField("debugKeyboardInputPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(choose, null);
+		Field(choose, "debugKeyboardInputPrefab").SetValue(choose, null);
 		Object.Instantiate(choose.gameObject);
 		Assert.IsType<GamepadInputUnityDefault>(Manager.GamepadInput);
 	}
