@@ -25,7 +25,7 @@ public class AsteroidLogic : MonoBehaviour {
 
 		float speed = Random.Range(minSpeed, maxSpeed);
 
-		Vector3 direction = Random.insideUnitSphere.normalized;
+		Vector3 direction = Random.insideUnitCircle.normalized;
 		if (direction.sqrMagnitude == 0.0f) {
 			direction = Vector2.up;
 		}

@@ -187,6 +187,7 @@ public class GameTests {
 		Assert.Equal(1, asteroid.transform.localScale.x);
 		float speed = asteroid.rigidbody.velocity.magnitude;
 		Assert.InRange(speed, asteroid.minSpeed, asteroid.maxSpeed);
+		Assert.Equal(0, asteroid.rigidbody.velocity.z);
 
 		asteroid.transform.position = new Vector3(Manager.PlayingField.xMax + 1, 0);
 		asteroid.rigidbody.velocity = new Vector3(speed, 0);

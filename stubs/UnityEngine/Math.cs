@@ -13,6 +13,7 @@ namespace UnityEngine {
 
 		public static Vector2 up { get { return new Vector2(0, 1); } }
 		public float magnitude { get { return ((Vector3) this).magnitude; } }
+		public Vector2 normalized { get { return ((Vector3) this).normalized; } }
 
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
@@ -105,14 +106,13 @@ namespace UnityEngine {
 			return min + (float) random.NextDouble() * (max - min);
 		}
 
-		public static Vector2 insideUnitCircle { get { return Inside(0); } }
-		public static Vector3 insideUnitSphere { get { return Inside(1); } }
-
-		static Vector3 Inside(float depth) {
-			while (true) {
-				Vector3 v = new Vector3(Range(-1, 1), Range(-1, 1), Range(-depth, depth));
-				if (v.sqrMagnitude <= 1) {
-					return v;
+		public static Vector2 insideUnitCircle {
+			get {
+				while (true) {
+					Vector2 v = new Vector2(Range(-1, 1), Range(-1, 1));
+					if (v.magnitude <= 1) {
+						return v;
+					}
 				}
 			}
 		}
