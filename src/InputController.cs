@@ -107,14 +107,14 @@ public class InputController : MonoBehaviour
     {
         Ray ray = Camera.main.ScreenPointToRay(screenPoint);
         // The plane passes through the origin facing +z; a ray that misses it yields the origin.
-        Plane plane = new Plane(new Vector3(0, 0, 1), Vector3.zero);
+        Plane plane = new Plane(Vector3.forward, Vector3.zero);
         float hitDistance = 0.0f;
         if (plane.Raycast(ray, out hitDistance))
         {
             return ray.GetPoint(hitDistance);
         } else
         {
-            return new Vector3(0, 0, 0);
+            return Vector3.zero;
         }
     }
 }

@@ -32,7 +32,7 @@ public class Player : MonoBehaviour {
 			targetDirection = value;
 			// The Atan2 heading in degrees plus 90 becomes the z rotation, so direction (0,1)
 			// gives 180 degrees.
-			float angle = (Mathf.Atan2(targetDirection.y, targetDirection.x)) * (180/Mathf.PI) + 90;
+			float angle = Mathf.Atan2(targetDirection.y, targetDirection.x) * Mathf.Rad2Deg + 90;
 			transform.rotation = Quaternion.Euler(0, 0, angle);
 		}
 	}

@@ -37,7 +37,7 @@ public class PlayerTouchInput : MonoBehaviour
 		{
 			Vector3 fixedPosition = (touch[0].position + touch[1].position)/2;
 			Vector3 vectorDifference = touch[1].position - touch[0].position;
-			angle = Mathf.Atan2(vectorDifference.y, vectorDifference.x) * 180 / Mathf.PI;
+			angle = Mathf.Atan2(vectorDifference.y, vectorDifference.x) * Mathf.Rad2Deg;
 			while (angle < 0)
 			{
 				angle += 360;
@@ -66,7 +66,7 @@ public class PlayerTouchInput : MonoBehaviour
 			
 			// At angle 0 (fingers left to right), angle minus 90 points down, so the ship sits
 			// offset units below the midpoint.
-			targetPosition = fixedPosition + new Vector3(Mathf.Cos((angle-90)*Mathf.PI/180) * offsetFromFingerToShip, Mathf.Sin((angle-90)*Mathf.PI/180) * offsetFromFingerToShip);
+			targetPosition = fixedPosition + new Vector3(Mathf.Cos((angle-90)*Mathf.Deg2Rad) * offsetFromFingerToShip, Mathf.Sin((angle-90)*Mathf.Deg2Rad) * offsetFromFingerToShip);
 			touchHasJustBegan = false;
 		} else 
 		{
@@ -77,7 +77,7 @@ public class PlayerTouchInput : MonoBehaviour
 		{
 			// A factor of deltaTime*20 closes about a third of the gap per frame at 60 fps.
 			this.transform.position = Vector3.Lerp(this.transform.position, targetPosition, Time.deltaTime * 20);
-			player.TargetDirection = new Vector2(Mathf.Cos((angle-90)*Mathf.PI/180), Mathf.Sin((angle-90)*Mathf.PI/180));
+			player.TargetDirection = new Vector2(Mathf.Cos((angle-90)*Mathf.Deg2Rad), Mathf.Sin((angle-90)*Mathf.Deg2Rad));
 		}
 	
 	}

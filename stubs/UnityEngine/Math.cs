@@ -33,6 +33,7 @@ namespace UnityEngine {
 		}
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float) Math.Sqrt(sqrMagnitude); } }
 
@@ -91,6 +92,8 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float) Math.PI;
+		public const float Deg2Rad = PI / 180;
+		public const float Rad2Deg = 180 / PI;
 
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 		public static int CeilToInt(float f) { return (int) Math.Ceiling(f); }
