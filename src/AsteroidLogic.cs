@@ -75,7 +75,6 @@ public class AsteroidLogic : MonoBehaviour {
     private void OnTriggerEnter(Collider collider) {
         GameObject go = collider.gameObject;
         PlanetLogic planet = go.GetComponent<PlanetLogic>();
-        Projectile missle = go.GetComponent<Projectile>();
 
         if (planet != null) {
             go.SendMessage("AsteroidHitted", damage);
@@ -89,8 +88,8 @@ public class AsteroidLogic : MonoBehaviour {
         if (size > 1) {
             for (int i = 0; i < splittedAsteroidCount; i++) {
                 var go = (GameObject) Instantiate(this.gameObject);
-                var d = go.GetComponent<AsteroidLogic>();
-                d.size = size - 1;
+                var asteroid = go.GetComponent<AsteroidLogic>();
+                asteroid.size = size - 1;
             }
         }
 
